@@ -151,7 +151,7 @@ public class ChoicePopup : UIScreen {
                 break;
             case CHOICE_POPUP_TYPE.GOTO_MAIN:
 
-                if (GameManager.Instance.gameMode == GameManager.GameModeType.SINGLE)
+                if (GameManager.Instance.gameMode == GameManager.GameModeType.STAGE)
                 {
                     path = string.Format("{0}{1}", Application.persistentDataPath, "/temp_stage.dat");
                 }
@@ -160,7 +160,7 @@ public class ChoicePopup : UIScreen {
                     path = string.Format("{0}{1}", Application.persistentDataPath, "/temp_offline.dat");
 
                 }
-                // In modes other than SINGLE and OFFLINE the path stays null, and File.Exists
+                // In modes other than STAGE and OFFLINE the path stays null, and File.Exists
                 // returns false for null, so nothing is deleted.
                 if (File.Exists(path))
                     File.Delete(path);
@@ -173,14 +173,14 @@ public class ChoicePopup : UIScreen {
     }
 
     private IEnumerator gotoMainWithAdmob() {
-        if (GameManager.Instance.gameMode == GameManager.GameModeType.SINGLE)
+        if (GameManager.Instance.gameMode == GameManager.GameModeType.STAGE)
         {
             UIManager.Instance.changeScene("StageScene");
         }
         else
         {
 
-            // Outside SINGLE mode the scene change waits in real time, so a paused timeScale does
+            // Outside STAGE mode the scene change waits in real time, so a paused timeScale does
             // not stall it.
             yield return new WaitForSecondsRealtime(0.4f);
             UIManager.Instance.changeScene("MainScene");
@@ -205,7 +205,7 @@ public class ChoicePopup : UIScreen {
         else
         {
             string path = null;
-            if (GameManager.Instance.gameMode == GameManager.GameModeType.SINGLE)
+            if (GameManager.Instance.gameMode == GameManager.GameModeType.STAGE)
             {
                 path = string.Format("{0}{1}", Application.persistentDataPath, "/temp_stage.dat");
             }
@@ -214,7 +214,7 @@ public class ChoicePopup : UIScreen {
                 path = string.Format("{0}{1}", Application.persistentDataPath, "/temp_offline.dat");
 
             }
-            // The same null path rule applies here. Only the SINGLE and OFFLINE temp saves are
+            // The same null path rule applies here. Only the STAGE and OFFLINE temp saves are
             // removed before restarting.
             if (File.Exists(path))
                 File.Delete(path);
