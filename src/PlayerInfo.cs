@@ -1030,6 +1030,7 @@ public class PlayerInfo : MonoBehaviour {
 		
 		bw.Close();
 		stream.Close();
+		_isDirty = false;
 
 		saveCloud( jsonData );
 	}
@@ -1120,6 +1121,7 @@ public class PlayerInfo : MonoBehaviour {
 		
 		data[KEY_CLEAR_LEVEL] = clearLevel;
 		data[KEY_CLEAR_BONUS_LEVEL] = clearBonusLevel;
+		data[KEY_BONUS_REAWRD_LEVEL] = bonusRewardLevel;
 		data[KEY_CLEAR_GRADE] = getClearGradeSaveData();
 		data[KEY_BEST_SCORE] = getBestScoreSaveData();
 		
@@ -1220,6 +1222,7 @@ public class PlayerInfo : MonoBehaviour {
 		
 		_clearLevel = !data.Keys.Contains(KEY_CLEAR_LEVEL) ? 0 : (int)data[KEY_CLEAR_LEVEL];
 		_clearBonusLevel = !data.Keys.Contains(KEY_CLEAR_BONUS_LEVEL) ? 0 : (int)data[KEY_CLEAR_BONUS_LEVEL];
+		_bonusRewardLevel = !data.Keys.Contains(KEY_BONUS_REAWRD_LEVEL) ? 0 : (int)data[KEY_BONUS_REAWRD_LEVEL];
 		parseClearGradeSaveData( !data.Keys.Contains(KEY_CLEAR_GRADE) ? string.Empty : (string)data[KEY_CLEAR_GRADE] );
 		parseBestScoreSaveData( !data.Keys.Contains(KEY_BEST_SCORE) ? string.Empty : (string)data[KEY_BEST_SCORE] );
 		
