@@ -31,9 +31,7 @@ public class GameoverPopup : UIScreen
 		_multiKor.SetActive(GameManager.Instance.gameMode == GameManager.GameModeType.MULTI && GameManager.Instance.isKorVer);
 		_offline.SetActive(GameManager.Instance.gameMode == GameManager.GameModeType.OFFLINE);
 		_stage.SetActive(GameManager.Instance.gameMode == GameManager.GameModeType.STAGE && !GameManager.Instance.isBonusStage);
-		// Follows isBonusStage alone, so a flag left set would show this panel alongside another
-		// mode's panel.
-		_bonus.SetActive(GameManager.Instance.isBonusStage);
+		_bonus.SetActive(GameManager.Instance.gameMode == GameManager.GameModeType.STAGE && GameManager.Instance.isBonusStage);
 		_100Pin.SetActive(GameManager.Instance.gameMode == GameManager.GameModeType.PIN_100);
 		
 		_bottomWithNext.SetActive(GameManager.Instance.gameMode == GameManager.GameModeType.STAGE);

@@ -36,9 +36,9 @@ public class ResultOfflineManager : MonoBehaviour {
 	private Color _drawTextColor = new Color(1.0f, 1.0f, 1.0f);
 	
 	void OnEnable() {
-		// 임시 스테이지 데이터 지운다.
-		string path = string.Format("{0}{1}", Application.persistentDataPath, "/temp_stage.dat");
-		// The saved stage is removed so the finished game is not resumed.
+		// 임시 오프라인 데이터 지운다.
+		string path = string.Format("{0}{1}", Application.persistentDataPath, "/temp_offline.dat");
+		// The saved offline game is removed so the finished game is not resumed.
 		if(System.IO.File.Exists(path)) {
 			System.IO.File.Delete(path);		
 		}

@@ -137,8 +137,8 @@ public class ResultStageManager : MonoBehaviour {
 		
 		// 다음 버튼 락
 		bool enabledNextBt = false;
-		// The next button stays locked at level 999 and above.
-		if (level < 999) {
+		// The next button stays locked on the last stage, 1000.
+		if (level < 1000) {
 			
 			// 다음 스테이지가 해금이 되어있나?
 			if (level <= PlayerInfo.Instance.clearLevel) {
