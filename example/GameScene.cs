@@ -25,6 +25,21 @@ public static class GameScene
 		return popup;
 	}
 
+	/// <summary>
+	/// What stage 1's data sets: its thresholds and its rewards.
+	/// </summary>
+	public static void setStageData()
+	{
+		GameManager gm = GameManager.Instance;
+		gm.stageScore1 = 100;
+		gm.stageScore2 = 150;
+		gm.stageScore3 = 200;
+		gm.stageReward1 = 100;
+		gm.stageReward2 = 200;
+		gm.stageReward3 = 300;
+		gm.stageRewardPerfect = 1000;
+	}
+
 	private static T addPanel<T>( GameoverPopup popup, string field ) where T : MonoBehaviour
 	{
 		T manager = Host.get<GameObject>( popup, field ).AddComponent<T>();

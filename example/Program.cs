@@ -56,13 +56,7 @@ public static class Example
 			: GameManager.GameModeType.STAGE;
 		gm.isBonusStage = mode == "bonus";
 		PlayerInfo.Instance.level = 1;
-		gm.stageScore1 = 100;
-		gm.stageScore2 = 150;
-		gm.stageScore3 = 200;
-		gm.stageReward1 = 100;
-		gm.stageReward2 = 200;
-		gm.stageReward3 = 300;
-		gm.stageRewardPerfect = 1000;
+		GameScene.setStageData();
 		gm.bettingPrice = 1000;
 
 		foreach( int pin in mine )

@@ -212,15 +212,15 @@ public class PopupTests : Fresh
 		ScrollController scroll = Host.get<ScrollController>( select, "_scroll" );
 		Assert.Equal( "3/3000", Host.get<Text>( select, "_totalStarCount" ).text );
 		Assert.Equal( 1f / 199f, Host.get<ScrollRect>( scroll, "_scrollRect" ).verticalNormalizedPosition, 5 );
+		Host.press( KeyCode.Escape );
+		Host.step( 0.1f );
 		select.showBallShop();
 		Assert.Equal( (int)CONSTANTS.SHOP_SELECTED.BALL, shop.extra );
 		select.showItemShop();
 		Assert.Equal( (int)CONSTANTS.SHOP_SELECTED.ITEM, shop.extra );
 		select.showOption();
 		Assert.Equal( (int)CONSTANTS.SETTING_SELECTED.OPTION, setting.extra );
-
-		select.backkey();
-		Host.run( 0.3f );
+		Host.run( 0.2f );
 		Assert.Null( scene );
 		Host.run( 0.2f );
 		Assert.Equal( "MainScene", scene );

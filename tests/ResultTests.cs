@@ -15,13 +15,7 @@ public class ResultTests : Fresh
 
 	public ResultTests()
 	{
-		manager.stageScore1 = 100;
-		manager.stageScore2 = 150;
-		manager.stageScore3 = 200;
-		manager.stageReward1 = 100;
-		manager.stageReward2 = 200;
-		manager.stageReward3 = 300;
-		manager.stageRewardPerfect = 1000;
+		GameScene.setStageData();
 	}
 
 	/// <summary>A game ends: the result popup as the game scene holds it, shown after the throws.</summary>
