@@ -21,6 +21,7 @@ public class Game : MonoBehaviour
 	{
 		_instance = this;
 		_audioSource = gameObject.AddComponent<AudioSource>();
+		changedSound( PlayerInfo.Instance.IsSound );
 	}
 
 	/// <summary>

@@ -1208,6 +1208,8 @@ public class PlayerInfo : MonoBehaviour {
 			diamondDelegate( Diamond );
 		if( goldDelegate != null )
 			goldDelegate( Gold );
+
+		_uuid = !data.Keys.Contains(KEY_UUID) ? string.Empty : (string)data[KEY_UUID];
 					
 		_isFirstTime = !data.Keys.Contains(KEY_FIRST_TIME) ? true : (bool)data[KEY_FIRST_TIME];
 		_reviewGamePlayCount = !data.Keys.Contains(KEY_REVIEW_GAME_PLAY_COUNT) ? 0 : (int)data[KEY_REVIEW_GAME_PLAY_COUNT];

@@ -39,7 +39,8 @@ public class UIManager : MonoBehaviour
 	public void registScreen( string name, UIScreen screen )
 	{
 		_screens[name] = screen;
-		_currentScreen = screen;
+		if( screen.gameObject.activeSelf )
+			_currentScreen = screen;
 	}
 
 	private UIScreen findScreen( string name )
@@ -66,7 +67,7 @@ public class UIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The popup opens on top of the popups already open.
+	/// The popup opens on top of the popups already open; one already open moves to the top.
 	/// </summary>
 	public void showPopup( string name, int extraValue, bool isOverlap )
 	{
@@ -75,6 +76,7 @@ public class UIManager : MonoBehaviour
 			return;
 		popup.setExtraValue( extraValue );
 		popup.gameObject.SetActive( true );
+		_popups.Remove( popup );
 		_popups.Add( popup );
 	}
 

@@ -16,6 +16,7 @@ public class PlayerInfoTests : Fresh
 	[Fact]
 	public void aChangeWritesTheSaveFileAndLoadBringsItBack()
 	{
+		player.UUID = "device-0123456789ab";
 		player.Gold = 1234;
 		byte[] data = File.ReadAllBytes( file( "player.dat" ) );
 		int length = BitConverter.ToInt32( data, 0 );
@@ -28,6 +29,7 @@ public class PlayerInfoTests : Fresh
 
 		restart();
 		Assert.Equal( 1234, PlayerInfo.Instance.Gold );
+		Assert.Equal( "0123456789ab", PlayerInfo.Instance.UUID );
 	}
 
 	[Fact]

@@ -49,11 +49,18 @@ public class PopupTests : Fresh
 	[Fact]
 	public void purchasesOpenTheirShopAndCancelClosesTheChoice()
 	{
+		Target main = screen<Target>( "MainMenuUI", false );
 		Target shop = screen<Target>( "ShopPopup" );
 		Target diamonds = screen<Target>( "DiamondPopup" );
+		UIManager.Instance.showScreen( "MainMenuUI", 0 );
+		UIManager.Instance.showPopup( "ShopPopup", 0, true );
 		ChoicePopup popup = ask( Choice.PURCHASE_GOLD );
 		popup.OnClick();
 		Assert.Equal( new object[] { false, true, (int)ShopPopup.SHOP_CATEGORY_TYPE.GOLD }, new object[] { popup.gameObject.activeSelf, shop.gameObject.activeSelf, shop.extra } );
+		shop.close();
+		Host.press( KeyCode.Escape );
+		Host.step( 0.1f );
+		Assert.False( main.gameObject.activeSelf );
 		ask( Choice.PURCHASE_DIAMOND_INGAME ).OnClick();
 		Assert.Equal( (int)DiamondPopup.DIAMOND_TYPE.INGAME, diamonds.extra );
 		popup = ask( Choice.RETRY );
@@ -202,13 +209,13 @@ public class PopupTests : Fresh
 	[Fact]
 	public void theStageSelectShowsStarsScrollsToTheNextStageAndLeads()
 	{
-		Target shop = screen<Target>( "ShopPopup" );
-		Target setting = screen<Target>( "SettingPopup" );
 		player.setClearGrade( 1, 3 );
 		player.clearLevel = 990;
 		UIStageSelect select = Host.build<UIStageSelect>( "StageSelect" );
 		select._rowCount = 5;
 		select.gameObject.SetActive( true );
+		Target shop = screen<Target>( "ShopPopup" );
+		Target setting = screen<Target>( "SettingPopup" );
 		ScrollController scroll = Host.get<ScrollController>( select, "_scroll" );
 		Assert.Equal( "3/3000", Host.get<Text>( select, "_totalStarCount" ).text );
 		Assert.Equal( 1f / 199f, Host.get<ScrollRect>( scroll, "_scrollRect" ).verticalNormalizedPosition, 5 );
