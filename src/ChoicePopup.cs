@@ -73,6 +73,7 @@ public class ChoicePopup : UIScreen {
                 break;
             case CHOICE_POPUP_TYPE.PURCHASE_DIAMOND:
                 close();
+                UIManager.Instance.showPopup("ShopPopup", (int)ShopPopup.SHOP_CATEGORY_TYPE.DIAMOND, true);
                 break;
             case CHOICE_POPUP_TYPE.PURCHASE_GOLD:
                 close();
@@ -98,11 +99,12 @@ public class ChoicePopup : UIScreen {
                 FileStream fs = new FileStream(path, FileMode.Open);
                 BinaryReader reader = new BinaryReader(fs);
 
-                int length = reader.ReadInt32();
+                int length = fs.Length >= 4 ? reader.ReadInt32() : 0;
                 byte[] bytes = reader.ReadBytes(length);
                 // The file layout is a 32-bit payload length, the payload bytes, then a 64-bit
-                // checksum, read in that order.
-                long CheckSum = reader.ReadInt64();
+                // checksum, read in that order. A file cut short before its checksum reads -1, so
+                // it fails the check below.
+                long CheckSum = fs.Length - fs.Position >= 8 ? reader.ReadInt64() : -1;
 
                 reader.Close();
                 fs.Close();

@@ -277,7 +277,6 @@ public class GameManager : MonoBehaviour
 	{
 		get
 		{
-			_myNational = "none";
 			if(_myNational.Length > 2 && !_myNational.Equals("none"))
 			{
 				return _myNational.Substring(0, 2);
@@ -291,12 +290,11 @@ public class GameManager : MonoBehaviour
 	}
 	
 	
-	private string _myLanguage = null;
+	private string _myLanguage = "en";
 	public string myLanguage
 	{
 		get
 		{
-			_myLanguage = "en";
 			return _myLanguage;
 		}
 		set

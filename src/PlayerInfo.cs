@@ -1065,14 +1065,15 @@ public class PlayerInfo : MonoBehaviour {
 		FileStream stream = new FileStream( path, FileMode.Open );
 		BinaryReader br = new BinaryReader( stream );
 
-		int length = br.ReadInt32();
+		int length = stream.Length >= 4 ? br.ReadInt32() : 0;
 
 		byte[] data = br.ReadBytes( length );
-		long dataSum = br.ReadInt64();
+		// A file cut short before its sum reads -1, so it fails the check below.
+		long dataSum = stream.Length - stream.Position >= 8 ? br.ReadInt64() : -1;
 
 		long readSum = 0;
 		// The bytes are summed as a long, so a large file cannot overflow the sum.
-		for( long i=0; i<length; i++ ) {
+		for( long i=0; i<data.Length; i++ ) {
 			readSum += data[i];
 		}
 

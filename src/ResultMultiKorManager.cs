@@ -72,18 +72,15 @@ public class ResultMultiKorManager : MonoBehaviour {
 		// The opponent's score is read from slot 4.
 		_enemyScore.text = Game.Instance.getTotalScore (4).ToString ();
 		
-		// A second result sound plays here after the one above; only isWin of exactly 1 shows WIN.
+		// Only isWin of exactly 1 shows WIN.
 		if (GameManager.Instance.isWin == 0) {
-			SoundManager.PlaySound (_soundDraw, 1.0f);
 			_resultText.text = "DRAW";
 			
 			_resultText.color = _drawTextColor;
 		} else if (GameManager.Instance.isWin == 1) {
-			SoundManager.PlaySound (_soundWin, 1.0f);
 			_resultText.text = "WIN";
 			_resultText.color = _winTextColor;
 		} else {
-			SoundManager.PlaySound (_soundLose, 1.0f);
 			_resultText.text = "LOSE";
 			_resultText.color = _loseTextColor;
 		}

@@ -7,7 +7,8 @@ public class ShopPopup : UIScreen
 	{
 		ITEM,
 		BALL,
-		GOLD
+		GOLD,
+		DIAMOND
 	}
 }
 

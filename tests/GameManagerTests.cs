@@ -32,6 +32,8 @@ public class GameManagerTests : Fresh
 		Assert.Equal( 12, info.Length );
 		Assert.Equal( new[] { 0, 0, 3, 5, 4 }, new[] { info[0], info[1], BitConverter.ToInt32( info, 2 ), BitConverter.ToInt32( info, 6 ), info[10] } );
 		Assert.InRange( info[11], 0, 4 );
+		manager.myNational = "kr";
+		Assert.Equal( "kr", System.Text.Encoding.UTF8.GetString( manager.myMultiInfo, 0, 2 ) );
 	}
 
 	[Fact]

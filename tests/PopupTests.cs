@@ -61,6 +61,8 @@ public class PopupTests : Fresh
 		Host.press( KeyCode.Escape );
 		Host.step( 0.1f );
 		Assert.False( main.gameObject.activeSelf );
+		ask( Choice.PURCHASE_DIAMOND ).OnClick();
+		Assert.Equal( (int)ShopPopup.SHOP_CATEGORY_TYPE.DIAMOND, shop.extra );
 		ask( Choice.PURCHASE_DIAMOND_INGAME ).OnClick();
 		Assert.Equal( (int)DiamondPopup.DIAMOND_TYPE.INGAME, diamonds.extra );
 		popup = ask( Choice.RETRY );
