@@ -251,7 +251,6 @@ public class GameManager : MonoBehaviour
 	public bool isKorVer
 	{
 		get{
-			bool isKor = (myLanguage.Equals("ko")||myNational.Equals("none")||myNational.Equals("kr"))?true:false;
 			return false;
 		}
 	}
@@ -259,7 +258,7 @@ public class GameManager : MonoBehaviour
 	{
 		get{
 			// True for Korean language, nationality "none" or "kr".
-			return (myLanguage.Equals("ko")||myNational.Equals("none")||myNational.Equals("kr"))?true:false;
+			return myLanguage.Equals("ko")||myNational.Equals("none")||myNational.Equals("kr");
 		}
 	}
 	

@@ -52,9 +52,7 @@ public class HttpManager : MonoBehaviour
     IEnumerator WaitForRequest(int nID, WWW www) 
     {
         yield return www;
-        bool bCompleted = (OnHttpResponse == null) ? false : true;
-               
-        if (bCompleted)
+        if (OnHttpResponse != null)
             OnHttpResponse(nID, www);
  
         www.Dispose();

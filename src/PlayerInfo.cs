@@ -227,7 +227,7 @@ public class PlayerInfo : MonoBehaviour {
 			// Tokens missing at the end leave those balls unowned. A token that is not a number
 			// throws from int.Parse.
 			if( i < token.Length && !string.IsNullOrEmpty( data ) ) {
-				_ownedBall[i] = ( int.Parse( token[i] ) == 1 ) ? true : false;
+				_ownedBall[i] = int.Parse( token[i] ) == 1;
 			} else {
 				_ownedBall[i] = false;
 			}

@@ -96,8 +96,8 @@ public class ResultMultiManager : MonoBehaviour {
 		_myRewardPanel.sprite = (GameManager.Instance.isWin >= 0) ? _winPanel : _losePanel;
 		_enemyRewardPanel.sprite = (GameManager.Instance.isWin <= 0) ? _winPanel : _losePanel;
 		
-		_myArrow.enabled = (GameManager.Instance.isWin >= 0) ? true : false;
-		_enemyArrow.enabled = (GameManager.Instance.isWin <= 0) ? true : false;
+		_myArrow.enabled = GameManager.Instance.isWin >= 0;
+		_enemyArrow.enabled = GameManager.Instance.isWin <= 0;
 		
 		// A win pays twice the bet, a draw returns the bet, a loss pays nothing.
 		if (GameManager.Instance.isWin > 0) {
