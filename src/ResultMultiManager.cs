@@ -110,8 +110,7 @@ public class ResultMultiManager : MonoBehaviour {
 		_myReward.text = "0";
 		_enemyReward.text = "0";
 		
-		// The cast to long avoids int overflow when the bet is doubled.
-		_totalBettig.text = Utils.getLongNumberUnit((long)GameManager.Instance.bettingPrice*2);
+		_totalBettig.text = Utils.getLongNumberUnit(GameManager.Instance.bettingPrice*2);
 		
 		StartCoroutine (moveBettingMoney ());
 	}
